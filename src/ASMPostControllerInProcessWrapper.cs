@@ -1,12 +1,12 @@
-using Ans.ComponentSystem;
-using Ans.ComponentSystem.Interop;
+using Melviren.ComponentSystem;
+using Melviren.ComponentSystem.Interop;
 using Melmedex.Common.Interop.DSObjectTypes;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Melmedex.Common.Interop.WBPostMesh;
-using Ans.Interop.ASMPost;
-using Ans.Interop.Graphics;
+using Melviren.Interop.ASMPost;
+using Melviren.Interop.Graphics;
 using Melmedex.Libraries.MathObjects;
 using Melmedex.DataInterfaces;
 

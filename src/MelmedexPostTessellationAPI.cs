@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ans.Interop.PostGraphics;
-using Ans.Interop.ASMPost;
+using Melviren.Interop.PostGraphics;
+using Melviren.Interop.ASMPost;
 using Melmedex.ASMPost.Controller.Interop.Utility;
 using Melmedex.DataInterfaces;
 
@@ -221,11 +221,11 @@ namespace Melmedex.ASMPost.Controller.Interop
     {
       // The native side returns an untyped list. It is wrapped as a list of doubles so callers see
       // an IEnumerable of doubles.
-      Ans.ComponentSystem.IListCpp actualIsoVals;
+      Melviren.ComponentSystem.IListCpp actualIsoVals;
       // Both input sequences are converted with ToListCpp before the call. A null inputIsoValues
       // or isoScopeBodies throws here.
       var callResult = _innerMelmedexPostTesselationObject.createIsoSurfaceRegion(refId, expr, setOrTime, set, time, isoSurfaceMethod, numIsoSurface, inputIsoValues.ToListCpp(), fileName, unitSystem, isoScopeBodies.ToListCpp(), out pOutData, out actualIsoVals);
-      actualIsoValues = new Ans.ComponentSystem.Interop.ListCpp<double>(actualIsoVals);
+      actualIsoValues = new Melviren.ComponentSystem.Interop.ListCpp<double>(actualIsoVals);
       return callResult;
     }
 

@@ -3,9 +3,9 @@ namespace Melmedex.ASMPost.Controller.Interop.ResultDefinitionExtensions
   using System.Collections.Generic;
   using System.Linq;
   using System.Runtime.InteropServices;
-  using Ans.ComponentSystem;
-  using Ans.ComponentSystem.Interop;
-  using Ans.Interop.ASMPost;
+  using Melviren.ComponentSystem;
+  using Melviren.ComponentSystem.Interop;
+  using Melviren.Interop.ASMPost;
 
   /// <summary>
   /// Extension with PSD input.

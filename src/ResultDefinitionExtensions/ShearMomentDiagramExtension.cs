@@ -3,8 +3,8 @@ namespace Melmedex.ASMPost.Controller.Interop.ResultDefinitionExtensions
   using System.Collections.Generic;
   using System.Linq;
   using System.Runtime.InteropServices;
-  using Ans.ComponentSystem;
-  using Ans.ComponentSystem.Interop;
+  using Melviren.ComponentSystem;
+  using Melviren.ComponentSystem.Interop;
   using Melmedex.Libraries.MathObjects;
 
   /// <summary>
@@ -37,12 +37,11 @@ namespace Melmedex.ASMPost.Controller.Interop.ResultDefinitionExtensions
     static private extern void SetSortedEdgeRegionIds_Interop(System.IntPtr internalDefinition, [MarshalAs(UnmanagedType.Interface)] IListCpp value);
 
     /// <summary>
-    /// The return buffer is marshalled as three doubles owned by native code; the marshaller copies
-    /// them into a new managed array.
+    /// No runtime marshals an array as a return value, so the caller supplies a buffer of exactly
+    /// three doubles that native code fills in place.
     /// </summary>
     [DllImport("Melmedex.ASMPost.Controller.dll", CallingConvention = CallingConvention.Cdecl)]
-    [return: MarshalAs(UnmanagedType.LPArray, SizeConst = 3)]
-    static private extern double[] GetStartCoord_Interop(System.IntPtr internalDefinition);
+    static private extern void GetStartCoord_Interop(System.IntPtr internalDefinition, [Out][MarshalAs(UnmanagedType.LPArray, SizeConst = 3)] double[] value);
 
     [DllImport("Melmedex.ASMPost.Controller.dll", CallingConvention = CallingConvention.Cdecl)]
     static private extern void SetStartCoord_Interop(System.IntPtr internalDefinition, [MarshalAs(UnmanagedType.LPArray, SizeConst = 3)] double[] value);
@@ -71,8 +70,14 @@ namespace Melmedex.ASMPost.Controller.Interop.ResultDefinitionExtensions
     /// </summary>
     public Point3D StartCoord
     {
-      // The getter expects exactly three coordinates from native code to build the point.
-      get => new Point3D(GetStartCoord_Interop(InternalDefinition));
+      get
+      {
+        // A fresh array per read keeps the returned point independent of earlier reads.
+        double[] pnt = new double[3];
+        GetStartCoord_Interop(InternalDefinition, pnt);
+
+        return new Point3D(pnt);
+      }
       set => SetStartCoord_Interop(InternalDefinition, value.ToArray());
     }
 
