@@ -522,12 +522,16 @@ EXPORT int GetLinearizedResults_Interop(const char* name, int lineReferenceId, C
   ScopingRefData line{uint32_t(lineReferenceId)};
   if (!result || !scopingPath(1, &line, catalog, nodes, error)) return -1;
   std::vector<double> columns[6];
-  for (auto list : lists) *list = makeList(columns[0]);
-  if (nodes.size() < 2) return 1;
+  // Hands out the columns, or empty lists with a non-zero status.
+  auto handOut = [&](int status) {
+    for (int k = 0; k < 6; k++) *lists[k] = makeList(status ? std::vector<double>() : columns[k]);
+    return status;
+  };
+  if (nodes.size() < 2) return handOut(1);
   std::vector<double>& x = columns[0] = distances(catalog, nodes);
   std::vector<double>& sigma = columns[5] = std::vector<double>(nodes.size());
   for (size_t i = 0; i < nodes.size(); i++)
-    if (!result->at(nodes[i], sigma[i])) return 2;
+    if (!result->at(nodes[i], sigma[i])) return handOut(2);
   double t = x.back();
   std::vector<double> ones(x.size(), 1), lever(x.size());
   for (size_t i = 0; i < x.size(); i++) lever[i] = t / 2 - x[i];
@@ -542,12 +546,7 @@ EXPORT int GetLinearizedResults_Interop(const char* name, int lineReferenceId, C
   }
   *startOffset = sigma.front();
   *endOffset = sigma.back();
-  for (int k = 0; k < 6; k++)
-  {
-    dropList(*lists[k]);
-    *lists[k] = makeList(columns[k]);
-  }
-  return 0;
+  return handOut(0);
 }
 
 EXPORT int GetResponsePsdResults_Interop(ResultDefinitionData definition, int psdResultType, int relativeResults,
@@ -561,12 +560,15 @@ EXPORT int GetResponsePsdResults_Interop(ResultDefinitionData definition, int ps
   if (!result) return -1;
   Extension* input = definition.extension;
   std::vector<double> f, response;
-  *frequencies = makeList(f);
-  *responsePsd = makeList(response);
-  if (!input || input->kind != PsdInputKind) return 1;
+  auto handOut = [&](int status) {
+    *frequencies = makeList(status ? std::vector<double>() : f);
+    *responsePsd = makeList(status ? std::vector<double>() : response);
+    return status;
+  };
+  if (!input || input->kind != PsdInputKind) return handOut(1);
   f = input->lists["GetFrequencies_Interop"];
   const std::vector<double>& values = input->lists["GetValues_Interop"];
-  if (f.size() < 2 || values.size() != f.size() || result->values.empty()) return 2;
+  if (f.size() < 2 || values.size() != f.size() || result->values.empty()) return handOut(2);
   double h = result->values[0];
   int power = 2 * (psdResultType - GetLoadType_Interop(input));
   std::vector<double> f2response;
@@ -579,11 +581,7 @@ EXPORT int GetResponsePsdResults_Interop(ResultDefinitionData definition, int ps
   double area = integrate(f, response);
   *rms = std::sqrt(area);
   *expectedFrequency = area > 0 ? std::sqrt(integrate(f, f2response) / area) : 0;
-  dropList(*frequencies);
-  dropList(*responsePsd);
-  *frequencies = makeList(f);
-  *responsePsd = makeList(response);
-  return 0;
+  return handOut(0);
 }
 
 EXPORT int GetShearMomentDiagramResult_Interop(ResultDefinitionData definition, Catalog* catalog, NativeList** distanceList,
@@ -595,24 +593,23 @@ EXPORT int GetShearMomentDiagramResult_Interop(ResultDefinitionData definition, 
   if (!result) return -1;
   Extension* diagram = definition.extension;
   std::vector<double> along, values;
-  *distanceList = makeList(along);
-  *valueList = makeList(values);
-  if (!diagram || diagram->kind != ShearMomentKind) return 1;
+  auto handOut = [&](int status) {
+    *distanceList = makeList(status ? std::vector<double>() : along);
+    *valueList = makeList(status ? std::vector<double>() : values);
+    return status;
+  };
+  if (!diagram || diagram->kind != ShearMomentKind) return handOut(1);
   std::vector<uint32_t> refIds(diagram->ids.begin(), diagram->ids.end()), nodes;
   std::string missing;
-  if (!catalog->path(refIds, nodes, missing) || nodes.empty()) return 2;
+  if (!catalog->path(refIds, nodes, missing) || nodes.empty()) return handOut(2);
   double start[3];
   GetStartCoord_Interop(diagram, start);
   LocationInfo first = location(catalog, nodes[0]);
   along = distances(catalog, nodes, distance({0, 0, start[0], start[1], start[2]}, {0, 0, first.x, first.y, first.z}));
   values.resize(nodes.size());
   for (size_t i = 0; i < nodes.size(); i++)
-    if (!result->at(nodes[i], values[i])) return 3;
-  dropList(*distanceList);
-  dropList(*valueList);
-  *distanceList = makeList(along);
-  *valueList = makeList(values);
-  return 0;
+    if (!result->at(nodes[i], values[i])) return handOut(3);
+  return handOut(0);
 }
 
 EXPORT int LoadPolyflowAdaptedMesh_Interop(Catalog* catalog, uint32_t refRegionId, uint32_t refGeomId, const char16_t*,

@@ -45,11 +45,6 @@ template <class T> NativeList* makeList(const std::vector<T>& values)
   list->missing.assign(values.size(), 0);
   return list;
 }
-// Drops the engine's reference to a list it made and did not hand out.
-inline void dropList(NativeList* list)
-{
-  if (list && --list->references == 0) delete list;
-}
 NativeList* makeOptionalList(const std::vector<double>& values, const std::vector<char>& missing);
 NativeList* makeTextList(const std::vector<std::string>& texts);
 // A list of structs of two UTF-8 text pointers (WBRepositoryError).
