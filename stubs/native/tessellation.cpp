@@ -208,10 +208,11 @@ EXPORT int PostTessellation_CreateIsoSurfaceRegion(Engine* engine, uint32_t refI
   *actualIsoValues = makeList(isoValues);
   if (isoValues.empty()) return InvalidInput;
   std::set<uint32_t> crossed;
+  const auto faces = facesWithin(catalog, inside);
   for (double iso : isoValues)
   {
     bool any = false;
-    for (const auto& face : facesWithin(catalog, inside))
+    for (const auto& face : faces)
     {
       double low = std::min({values[face[0]], values[face[1]], values[face[2]]});
       double high = std::max({values[face[0]], values[face[1]], values[face[2]]});
