@@ -6,6 +6,7 @@ using Melmedex.Common.Interop.WBPostMesh;
 using Melmedex.DataInterfaces;
 using Melviren.Interop.ASMPost;
 using Melviren.Interop.Graphics;
+using Melviren.Interop.PostGraphics;
 
 namespace Melmedex.ASMPost.Example
 {
@@ -13,7 +14,7 @@ namespace Melmedex.ASMPost.Example
   /// Plays the host's part: opens the result file named on the command line, evaluates the first
   /// result type of its last set and prints the step info, the result's min and max with their
   /// locations, a chart along the path from the min to the max location and the nodes of the
-  /// plane cut half way along that path.
+  /// plane cut half way along that path when the cut meets the mesh.
   /// </summary>
   public static class Program
   {
@@ -55,6 +56,8 @@ namespace Melmedex.ASMPost.Example
       var normal = Tuple.Create(maxAt.X - minAt.X, maxAt.Y - minAt.Y, maxAt.Z - minAt.Z);
       var code = tessellation.CutMeshWithPlane(PlaneRegion, middle, normal, null);
       Console.WriteLine($"Plane cut through {middle}, normal {normal}: {code}");
+      if (code != AnalyticResultCode.Success)
+        return;
       ASMPostControllerAPI.ExtractChartPointsFromRegionCatalog(new[] { new ScopingRefData { RefId = PlaneRegion } }, catalog,
         out var x, out var y, out var z);
       foreach (var point in x.Zip(y, Tuple.Create).Zip(z, (xy, zz) => Tuple.Create(xy.Item1, xy.Item2, zz)))
