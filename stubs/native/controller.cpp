@@ -88,7 +88,7 @@ const Result* findResult(const std::string& name, BSTR* error)
 LocationInfo location(const Catalog* catalog, uint32_t id)
 {
   const Node* node = catalog ? catalog->node(id) : nullptr;
-  if (!node && post.file.index.count(id)) node = &post.file.nodes[post.file.index.at(id)];
+  if (!node) node = post.file.node(id);
   return node ? LocationInfo{id, node->x, node->y, node->z} : LocationInfo{id, 0, 0, 0};
 }
 

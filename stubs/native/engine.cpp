@@ -135,7 +135,7 @@ NativeList* makeTextPairList(const std::vector<std::pair<std::string, std::strin
   return list;
 }
 
-void Catalog::addNode(const Node& node)
+void Mesh::addNode(const Node& node)
 {
   auto found = index.find(node.id);
   if (found != index.end())
@@ -147,7 +147,7 @@ void Catalog::addNode(const Node& node)
   }
 }
 
-const Node* Catalog::node(uint32_t id) const
+const Node* Mesh::node(uint32_t id) const
 {
   auto found = index.find(id);
   return found == index.end() ? nullptr : &nodes[found->second];

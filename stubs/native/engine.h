@@ -85,16 +85,21 @@ struct Node
 
 typedef std::array<uint32_t, 3> Face;
 
-// The host's region catalog: a mesh and regions, each an ordered list of node ids.
-struct Catalog
+// Nodes, found by id, and surface triangles: the mesh of a catalog and of a result file.
+struct Mesh
 {
   std::vector<Node> nodes;
   std::map<uint32_t, size_t> index;
   std::vector<Face> faces;
-  std::map<uint32_t, std::vector<uint32_t>> regions;
-  std::map<std::pair<std::string, std::string>, std::vector<uint32_t>> adapted;
   void addNode(const Node& node);
   const Node* node(uint32_t id) const;
+};
+
+// The host's region catalog: a mesh and regions, each an ordered list of node ids.
+struct Catalog : Mesh
+{
+  std::map<uint32_t, std::vector<uint32_t>> regions;
+  std::map<std::pair<std::string, std::string>, std::vector<uint32_t>> adapted;
   // Nodes of the regions in order, a node shared by the end of one and the start of the next
   // once; false when a region is missing.
   bool path(const std::vector<uint32_t>& refIds, std::vector<uint32_t>& nodeIds, std::string& missing) const;
@@ -116,11 +121,8 @@ struct ResultRecord
 };
 
 // The stand-in's plain text result file.
-struct ResultFile
+struct ResultFile : Mesh
 {
-  std::vector<Node> nodes;
-  std::map<uint32_t, size_t> index;
-  std::vector<Face> faces;
   std::vector<SetRecord> sets;
   std::vector<ResultRecord> results;
   const ResultRecord* find(int set, const std::string& type) const;
