@@ -238,11 +238,10 @@ EXPORT int PostTessellation_EvaluateShape(Engine* engine, const char* resultName
   auto scope = readList<uint64_t>(scopeBodies);
   int code = engine->cut(refId, scope, [&](const Node& node) { return values.count(node.id) && values[node.id] >= densityIsoValue; });
   if (code != Success) return code;
-  const auto& kept = engine->catalog->regions[refId];
-  outData->numberOfNodes = int32_t(kept.size());
-  outData->numberOfFaces = int32_t(facesWithin(engine->catalog, [&](uint32_t id) {
-    return std::find(kept.begin(), kept.end(), id) != kept.end();
-  }).size());
+  const auto& region = engine->catalog->regions[refId];
+  std::set<uint32_t> kept(region.begin(), region.end());
+  outData->numberOfNodes = int32_t(region.size());
+  outData->numberOfFaces = int32_t(facesWithin(engine->catalog, [&](uint32_t id) { return kept.count(id) > 0; }).size());
   return Success;
 }
 
