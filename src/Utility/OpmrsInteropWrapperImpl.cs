@@ -16,12 +16,12 @@ namespace Melmedex.ASMPost.Controller.Interop.Utility
         {
             // The lock object is per instance, so this lock only orders threads working on the
             // same wrapper.
-            lock (_staticSynchronizationObject)
+            lock (_synchronizationObject)
             {
-                Instance = new TInProcessImpl() as TVirtualWrapper;
+                Instance = new TInProcessImpl();
             }
         }
-        private readonly object _staticSynchronizationObject = new object();
+        private readonly object _synchronizationObject = new object();
 
         public TVirtualWrapper Instance { get; private set; }
     }
