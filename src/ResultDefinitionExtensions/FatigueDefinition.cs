@@ -114,7 +114,7 @@ namespace Melmedex.ASMPost.Controller.Interop.ResultDefinitionExtensions
         private static extern FatigueSettings.CycleCounting GetFatigueCycleCounting_Interop(IntPtr internalDefinition);
 
         [DllImport("Melmedex.ASMPost.Controller.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern void SetFatigueCycleCounting_Interop(IntPtr internalDefinition, FatigueSettings.CycleCounting accumulateDamage);
+        private static extern void SetFatigueCycleCounting_Interop(IntPtr internalDefinition, FatigueSettings.CycleCounting cycleCounting);
 
         /// <summary>
         /// The native definition is created before the base constructor runs, so a zero return
