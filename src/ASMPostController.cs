@@ -51,9 +51,9 @@ namespace Melmedex.ASMPost.Controller.Interop
     {
       // The single integer out value is returned as is. Its meaning depends on the requested
       // FileInfoType.
-      int numberOfSets;
-      Wrapper.Instance.GetResultFileInfo(resultfilePath, type, out numberOfSets);
-      return numberOfSets;
+      int info;
+      Wrapper.Instance.GetResultFileInfo(resultfilePath, type, out info);
+      return info;
     }
 
     public static int GetNumberOfResultSets(string resultFile)
