@@ -111,8 +111,8 @@ namespace Melmedex.ASMPost.Controller.Interop
     /// <param name="scopeBodies"> List of body IDs </param>
     public AnalyticResultCode CutMeshWithCylinder(uint refId, Tuple<double, double, double> pnt1, Tuple<double, double, double> pnt2, double radius, IEnumerable<ulong> scopeBodies)
     {
-      // The scope bodies are converted to a native list in the wrapper, so a null sequence fails
-      // before the cut is attempted.
+      // The scope bodies are converted to a native list in the wrapper; a null sequence reaches
+      // the cut as a null list.
       return Wrapper.Instance.CutMeshWithCylinder(refId, pnt1, pnt2, radius, scopeBodies);
     }
 
@@ -223,7 +223,7 @@ namespace Melmedex.ASMPost.Controller.Interop
       // an IEnumerable of doubles.
       Melviren.ComponentSystem.IListCpp actualIsoVals;
       // Both input sequences are converted with ToListCpp before the call. A null inputIsoValues
-      // or isoScopeBodies throws here.
+      // or isoScopeBodies is passed on as a null list.
       var callResult = _innerMelmedexPostTesselationObject.createIsoSurfaceRegion(refId, expr, setOrTime, set, time, isoSurfaceMethod, numIsoSurface, inputIsoValues.ToListCpp(), fileName, unitSystem, isoScopeBodies.ToListCpp(), out pOutData, out actualIsoVals);
       actualIsoValues = new Melviren.ComponentSystem.Interop.ListCpp<double>(actualIsoVals);
       return callResult;
@@ -294,7 +294,7 @@ namespace Melmedex.ASMPost.Controller.Interop
 
     public void SetActiveBodies(IEnumerable<ulong> bodies)
     {
-      // A null bodies sequence fails in ToListCpp before reaching native code.
+      // ToListCpp passes a null bodies sequence on to native code as a null list.
       _innerMelmedexPostTesselationObject.setActiveBodies(bodies.ToListCpp());
     }
     public void SetRegionCatalog(IRegionCatalog regionCatalog)
